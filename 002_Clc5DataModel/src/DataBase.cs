@@ -43,9 +43,9 @@ namespace Clc5.DataModel
         //加载数据库字段
         public static void InitialData(string exePath)
         {
-            QkImsDir = exePath + "dataQK\\";
-            JbImsDir = exePath + "dataJB\\";
-            XbImsDir = exePath + "dataXB\\";
+            QkImsDir = exePath + "dataQK/";
+            JbImsDir = exePath + "dataJB/";
+            XbImsDir = exePath + "dataXB/";
             InitialQk();
             InitialJb();
             InitialXb();
