@@ -66,12 +66,12 @@ namespace Clc5.ViewModel
         public string F250 { set { f250 = value; } }
 
         private string id;
-        public string Id { set { id = value; } }
+        public string Id { get { return id; } set { id = value; } }
         #endregion
 
         public bool HasDummyChild
         {
-            get;
+            get { return children.Count == 1 && children[0] == DummyChild; }
         }
 
         private bool isSelected = false;
@@ -82,6 +82,7 @@ namespace Clc5.ViewModel
         private ObservableCollection<IsisView> children = new ObservableCollection<IsisView>();
         public ObservableCollection<IsisView> Children
         {
+            get { return children; }
             set { children = value; }
         }
 
@@ -92,11 +93,13 @@ namespace Clc5.ViewModel
 
         public string Title
         {
+            get { return title; }
             set { title = value; NotifyPropertyChanged("Title"); }
         }
 
         public bool IsSelected
         {
+            get { return isSelected; }
             set
             {
                 isSelected = value;
@@ -105,6 +108,7 @@ namespace Clc5.ViewModel
 
         public bool IsExpanded
         {
+            get { return _isExpanded; }
             set
             {
                 // Notifies only on a real change, but setting true still walks up through every
@@ -123,6 +127,7 @@ namespace Clc5.ViewModel
 
         public Brush ForegroundBrush
         {
+            get { return foregroundBrush; }
             set { foregroundBrush = value;NotifyPropertyChanged("ForegroundBrush"); }
         }
         /// <summary>
