@@ -289,8 +289,8 @@ namespace Clc5.ViewModel
                 foreach (IsisView c in children)
                 {
                     if (String.IsNullOrEmpty(c.fzFfLh) && String.IsNullOrEmpty(c.fzFfQbf)) continue;
-                    string xx=c.fzFfQbf == null ? c.fzFfQbf : c.fzFfLh;
-                    if (showID == xx.Substring(0, showID.Length))
+                    string xx=c.fzFfQbf != null ? c.fzFfQbf : c.fzFfLh;
+                    if (xx.StartsWith(showID, StringComparison.Ordinal))
                     {
                         end = false;
                         titles[5 - depth] = c.title;
@@ -321,7 +321,7 @@ namespace Clc5.ViewModel
             }
         }
 
-        private int depth = -1;
+        private int depth = 4;
         #endregion
     }
     public class Result
