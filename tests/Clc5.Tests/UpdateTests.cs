@@ -23,6 +23,7 @@ namespace Clc5.Tests
         readonly string address;
         readonly string program = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         readonly string dataXB;
+        readonly string clc5;
 
         public UpdateTests()
         {
@@ -35,6 +36,7 @@ namespace Clc5.Tests
             Task.Run(Serve);
 
             dataXB = Path.Combine(program, "dataXB");
+            clc5 = Path.Combine(program, "Clc5.exe");
             Directory.CreateDirectory(dataXB);
             foreach (string name in new[] { "Update.dll", "Update.runtimeconfig.json", "Update.deps.json" })
                 File.Copy(Path.Combine(AppContext.BaseDirectory, name), Path.Combine(program, name));
@@ -114,22 +116,22 @@ namespace Clc5.Tests
         [Fact]
         public void ProgramUpdateReplacesClc5AndKeepsABackup()
         {
-            File.WriteAllText(Path.Combine(program, "Clc5.exe"), "old");
+            File.WriteAllText(clc5, "old");
             served["Clc5.exe"] = Bytes("new");
 
             RunUpdate(address + "Clc5.exe");
 
-            Assert.Equal("new", File.ReadAllText(Path.Combine(program, "Clc5.exe")));
+            Assert.Equal("new", File.ReadAllText(clc5));
             Assert.Equal("old", File.ReadAllText(Path.Combine(dataXB, "Clc5_backup.exe")));
         }
 
         [Fact]
         public void ProgramUpdatePutsTheOldClc5BackWhenTheDownloadFails()
         {
-            File.WriteAllText(Path.Combine(program, "Clc5.exe"), "old");
+            File.WriteAllText(clc5, "old");
 
             Assert.Contains("系统升级失败", RunUpdate(address + "Clc5.exe"));
-            Assert.Equal("old", File.ReadAllText(Path.Combine(program, "Clc5.exe")));
+            Assert.Equal("old", File.ReadAllText(clc5));
         }
 
         [Fact]
@@ -138,7 +140,7 @@ namespace Clc5.Tests
             served["Clc5.exe"] = Bytes("new");
 
             Assert.Contains("不存在您要修改的文件", RunUpdate(address + "Clc5.exe"));
-            Assert.False(File.Exists(Path.Combine(program, "Clc5.exe")));
+            Assert.False(File.Exists(clc5));
         }
 
         public void Dispose()
