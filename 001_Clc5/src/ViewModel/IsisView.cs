@@ -308,12 +308,13 @@ namespace Clc5.ViewModel
                         lhArrMuti.Append(c.fzFfLh);
 
                         c.LocationLh(lhArrMuti.ToString());
+                        depth++;
                     }
                     if (end)
                     {
                         for (int i=0;i<5;i++)
                         {
-                            titles[5 - depth] = ids[5 - depth] = String.Empty;
+                            titles[i] = ids[i] = String.Empty;
                         }
                         hitCounts[depth] = 0;
                     }
