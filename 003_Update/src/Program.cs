@@ -68,6 +68,7 @@ namespace Update
                     HttpWebRequest httpRequest = (HttpWebRequest)HttpWebRequest.Create(sourceDataDir+"SlZb.txt");
                     HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
                     sourceModifyDate = httpResponse.LastModified;
+                    httpResponse.Close();
 
                 }
                 catch (Exception exHttp)
@@ -87,7 +88,8 @@ namespace Update
                         fileName = fileName.Substring(0, fileName.IndexOf(".")) + ".hly";
 
                         WebClient wc = new WebClient();
-                        wc.DownloadFile(url, localDataDir + fileName);
+                        wc.DownloadFile(url, localDataDir + fileName + ".tmp");
+                        File.Move(localDataDir + fileName + ".tmp", localDataDir + fileName, true);
                         File.SetCreationTime(localDataDir + fileName, sourceModifyDate);
                         File.SetLastWriteTime(localDataDir + fileName, sourceModifyDate);
                         File.SetLastAccessTime(localDataDir + fileName, sourceModifyDate);
@@ -99,7 +101,7 @@ namespace Update
                     {
 
                         Console.WriteLine(ex.Message);
-
+                        return;
                     }
                 }
 
