@@ -289,30 +289,30 @@ namespace Clc5.ViewModel
                 foreach (IsisView c in children)
                 {
                     if (String.IsNullOrEmpty(c.fzFfLh) && String.IsNullOrEmpty(c.fzFfQbf)) continue;
-                    string xx=c.fzFfQbf != null ? c.fzFfQbf : c.fzFfLh;
-                    if (xx.StartsWith(showID, StringComparison.Ordinal))
+                    string childLh=c.fzFfQbf != null ? c.fzFfQbf : c.fzFfLh;
+                    if (childLh.StartsWith(showID, StringComparison.Ordinal))
                     {
                         end = false;
-                        titles[5 - depth] = c.title;
-                        ids[5 - depth] = c.id;
+                        titles[titles.Length - depth] = c.title;
+                        ids[ids.Length - depth] = c.id;
                         hitCounts[depth]++;
                         depth--;
                         // Keeps the first n segments and appends the matched child's own number,
                         // then continues the search inside that child.
-                        StringBuilder lhArrMuti = new StringBuilder();
+                        StringBuilder childLhArr = new StringBuilder();
                         for (int i = 0; i < n; i++)
                         {
-                            lhArrMuti.Append(jd[i]);
-                            lhArrMuti.Append(".");
+                            childLhArr.Append(jd[i]);
+                            childLhArr.Append(".");
                         }
-                        lhArrMuti.Append(c.fzFfLh);
+                        childLhArr.Append(c.fzFfLh);
 
-                        c.LocationLh(lhArrMuti.ToString());
+                        c.LocationLh(childLhArr.ToString());
                         depth++;
                     }
                     if (end)
                     {
-                        for (int i=0;i<5;i++)
+                        for (int i=0;i<titles.Length;i++)
                         {
                             titles[i] = ids[i] = String.Empty;
                         }
