@@ -21,7 +21,7 @@ namespace Clc5.DataModel
 		private string slfzfflh;
 		private string slfzffqbf;
 		private int sltrait;
-		private int slsate;
+		private int slstate;
 		private int slsub_xwl;
 		private int slsub_zlb;
 		private string slfld250;
@@ -120,11 +120,11 @@ namespace Clc5.DataModel
 		{
 			get
 			{
-				return slsate;
+				return slstate;
 			}
 			set
 			{
-				slsate = value;
+				slstate = value;
 			}
 		}
 		public int SubXwl
@@ -211,8 +211,8 @@ namespace Clc5.DataModel
 			slfzfflh = (String)info.GetValue("SlFzFfLh", typeof(string));
 			slfzffqbf = (String)info.GetValue("SlFzFfQbf", typeof(string));
 			sltrait = (int)info.GetValue("SlTrait", typeof(int));
-			// The stored name is "SlState", not the field name; renaming it breaks existing data.
-			slsate = (int)info.GetValue("SlState", typeof(int));
+			// Renaming the stored name "SlState" breaks existing data.
+			slstate = (int)info.GetValue("SlState", typeof(int));
 			slsub_xwl = (int)info.GetValue("SlSubXwl", typeof(int));
 			slsub_zlb = (int)info.GetValue("SlSubZlb", typeof(int));
 			slfld250 = (String)info.GetValue("SlFld250", typeof(string));
