@@ -30,7 +30,7 @@ namespace Update
                     }
                     catch (Exception ex)
                     {
-                        Console.WriteLine(ex.Message.ToString());
+                        Console.WriteLine(ex.Message);
                         Console.WriteLine("备份文件错误1，退出。");
                         return;
                     }
@@ -93,8 +93,7 @@ namespace Update
                         File.SetCreationTime(localDataDir + fileName, sourceModifyDate);
                         File.SetLastWriteTime(localDataDir + fileName, sourceModifyDate);
                         File.SetLastAccessTime(localDataDir + fileName, sourceModifyDate);
-                        int k=i+1;
-                        Console.WriteLine("共7个文件。第{0}个文件下载成功：{1}",k.ToString() ,fileName);
+                        Console.WriteLine("共7个文件。第{0}个文件下载成功：{1}", i + 1, fileName);
 
                     }
                     catch (Exception ex)
